@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test gets its own persistent data path and starts in front of the genuine check; the
+/// output of a play is returned as text.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Application.persistentDataPath = dataPath;
+		Application.genuine = false;
+	}
+
+	protected static string Play(string scene, params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Player.Play(scene, string.Join("\n", commands));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(dataPath))
+			Directory.Delete(dataPath, true);
+	}
+}
