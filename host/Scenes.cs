@@ -1,5 +1,6 @@
 // The scenes of the build, in build order. Scenes are not engine files here: each is a builder
-// that creates the objects the scene holds and sets their fields as the Inspector would.
+// that creates the objects the scene holds and sets their fields as the Inspector would, with
+// blank placeholder sprites and sounds.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -10,6 +11,7 @@ public static partial class Scenes
 		SceneManager.scenes["Launch"] = Launch;
 	}
 
+	/// <summary>An object in the scene, under a parent if one is given.</summary>
 	static GameObject Make(string name, Transform parent = null)
 	{
 		GameObject go = new GameObject(name);
@@ -18,9 +20,39 @@ public static partial class Scenes
 		return go;
 	}
 
+	static T Make<T>(string name, Transform parent = null) where T : Component
+	{
+		return Make(name, parent).AddComponent<T>();
+	}
+
+	/// <summary>A prefab: kept out of the scene's lifecycle and lookups; Instantiate brings copies in.</summary>
+	static GameObject Prefab(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.asset = true;
+		return go;
+	}
+
+	/// <summary>A blank placeholder sprite of 100 by 100 pixels (one world unit).</summary>
+	static Sprite Blank(string name)
+	{
+		return new Sprite(name, 100, 100);
+	}
+
+	/// <summary>A blank placeholder sound of the given length in seconds.</summary>
+	static AudioClip Clip(string name, float length = 0.5f)
+	{
+		return new AudioClip(name, length);
+	}
+
+	static void Camera()
+	{
+		Make<Camera>("Main Camera").transform.localPosition = new Vector3(0, 0, -10);
+	}
+
 	static void Launch()
 	{
-		Make("Main Camera").AddComponent<Camera>().transform.localPosition = new Vector3(0, 0, -10);
-		Make("GetTextFile").AddComponent<GetTextFile>();
+		Camera();
+		Make<GetTextFile>("GetTextFile");
 	}
 }
