@@ -45,14 +45,14 @@ public static partial class Scenes
 		return new AudioClip(name, length);
 	}
 
-	static void Camera()
+	static void MainCamera()
 	{
 		Make<Camera>("Main Camera").transform.localPosition = new Vector3(0, 0, -10);
 	}
 
 	static void Launch()
 	{
-		Camera();
+		MainCamera();
 		Make<GetTextFile>("GetTextFile");
 	}
 }
