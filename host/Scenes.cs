@@ -9,6 +9,10 @@ public static partial class Scenes
 	internal static void Register()
 	{
 		SceneManager.scenes["Launch"] = Launch;
+		SceneManager.scenes["Start"] = Start;
+		SceneManager.scenes["Select"] = Select;
+		SceneManager.scenes["Game"] = Game;
+		SceneManager.scenes["Tutorial"] = Tutorial;
 	}
 
 	/// <summary>An object in the scene, under a parent if one is given.</summary>

@@ -1,0 +1,10 @@
+// Scene Game.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Game()
+	{
+		MainCamera();
+	}
+}

@@ -1,0 +1,10 @@
+// Scene Select.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Select()
+	{
+		MainCamera();
+	}
+}

@@ -1,0 +1,10 @@
+// Scene Tutorial.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Tutorial()
+	{
+		MainCamera();
+	}
+}
