@@ -9,6 +9,12 @@ public static partial class Scenes
 	internal static void Register()
 	{
 		SceneManager.scenes["Launch"] = Launch;
+		SceneManager.scenes["FlatHexTest"] = FlatHexTestScene;
+		SceneManager.scenes["FlatBrickTest"] = FlatBrickTestScene;
+		SceneManager.scenes["FlatRhombTest"] = FlatRhombTestScene;
+		SceneManager.scenes["DiffusionHex"] = DiffusionHexScene;
+		SceneManager.scenes["HexWorld"] = HexWorldScene;
+		SceneManager.scenes["PrimsAlgorithmHex"] = PrimsAlgorithmHexScene;
 	}
 
 	/// <summary>An object in the scene, under a parent if one is given.</summary>
