@@ -13,6 +13,12 @@ public static partial class Scenes
 		SceneManager.scenes["Select"] = Select;
 		SceneManager.scenes["Game"] = Game;
 		SceneManager.scenes["Tutorial"] = Tutorial;
+		SceneManager.scenes["FlatHexTest"] = FlatHexTestScene;
+		SceneManager.scenes["FlatBrickTest"] = FlatBrickTestScene;
+		SceneManager.scenes["FlatRhombTest"] = FlatRhombTestScene;
+		SceneManager.scenes["DiffusionHex"] = DiffusionHexScene;
+		SceneManager.scenes["HexWorld"] = HexWorldScene;
+		SceneManager.scenes["PrimsAlgorithmHex"] = PrimsAlgorithmHexScene;
 	}
 
 	/// <summary>An object in the scene, under a parent if one is given.</summary>
