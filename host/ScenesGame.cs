@@ -177,7 +177,7 @@ public static partial class Scenes
 			label.fontSize = 40;
 			Tween<TweenLabel>(label.gameObject, 0.3f).to = 1.5f;
 		}
-		Button("ButtonNext", win.transform, win.HideAndLoadNextLevelIfExist);
+		Button("ButtonNext", win.transform, win.HideAndLoadNextLevelIfExist).transform.localPosition = new Vector3(0, -800, 0);
 	}
 
 	/// <summary>A menu button that fades in and out with the menu, with its hidden "cross" for off.</summary>
@@ -221,17 +221,20 @@ public static partial class Scenes
 		UI2DSprite shade = Make<UI2DSprite>("MenuBackground", ui);
 		shade.color = new Color(0, 0, 0, 0);
 		controller.menuBackgroundTween = Tween<TweenAlpha>(shade.gameObject, 0.33f);
-		Button("ButtonMenu", ui, controller.ShowOrHideMenu);
+		// The top bar lies above the grid, so its taps do not reach the tiles.
+		Button("ButtonMenu", ui, controller.ShowOrHideMenu).transform.localPosition = new Vector3(-440, 880, 0);
 		UIButton reload = Button("ButtonReload", ui, controller.Reload);
+		reload.transform.localPosition = new Vector3(440, 880, 0);
 		TweenScale pulse = Tween<TweenScale>(reload.gameObject, 0.5f);
 		pulse.to = new Vector3(1.2f, 1.2f, 1);
 		pulse.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
 		controller.menuReloadButton = reload.gameObject;
 		GameObject menu = Make("Menu", ui);
 		controller.menuObject = menu;
-		MenuButton("ButtonBack", menu.transform, controller.LoadLevelSelect, false);
+		MenuButton("ButtonBack", menu.transform, controller.LoadLevelSelect, false).transform.localPosition = new Vector3(0, 200, 0);
 		controller.buttonMusic = MenuButton("ButtonMusic", menu.transform, controller.SetMusicState, true);
 		controller.buttonAudio = MenuButton("ButtonSound", menu.transform, controller.SetAudioState, true);
+		controller.buttonAudio.transform.localPosition = new Vector3(0, -200, 0);
 
 		FlashWall(ui);
 	}
