@@ -68,7 +68,6 @@ public static partial class Scenes
 		MainCamera();
 		FlatHexTileGridBuilder builder = Make<FlatHexTileGridBuilder>("Grid");
 		builder.CellPrefab = CellPrefab();
-		builder.GridShape = FlatHexTileGridBuilder.Shape.Hexagon;
 		builder.Size = 4;
 		builder.gameObject.AddComponent<HexWorld>().heightMap = new Texture2D(64, 64);
 	}

@@ -139,13 +139,10 @@ namespace Gamelogic.Grids
 
 	public class FlatHexTileGridBuilder : TileGridBuilder<FlatHexPoint>
 	{
-		/// <summary>A hexagon of radius Size, or a rectangle of Size by Size.</summary>
-		public enum Shape { Hexagon, FatRectangle }
-		public Shape GridShape;
-
+		/// <summary>A hexagon of radius Size.</summary>
 		protected override IGrid<TileCell, FlatHexPoint> MakeGrid()
 		{
-			return GridShape == Shape.Hexagon ? FlatHexGrid<TileCell>.Hexagon(Size) : FlatHexGrid<TileCell>.FatRectangle(Size, Size);
+			return FlatHexGrid<TileCell>.Hexagon(Size);
 		}
 
 		protected override Map<FlatHexPoint> MakeMap(Vector2 cellDimensions) { return new FlatHexMap(cellDimensions); }
