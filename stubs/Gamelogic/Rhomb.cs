@@ -31,7 +31,7 @@ namespace Gamelogic.Grids
 	/// </summary>
 	internal static class RhombMath
 	{
-		internal static readonly float Root3 = Mathf.Sqrt(3);
+		internal static readonly float Root3 = (float)Math.Sqrt(3);
 
 		static Vector2 Turn(Vector2 v, float degrees)
 		{

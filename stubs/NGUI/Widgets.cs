@@ -44,10 +44,7 @@ public class UI2DSprite : UIBasicSprite
 	public Sprite sprite2D;
 }
 
-public class UISprite : UIBasicSprite
-{
-	public string spriteName;
-}
+public class UISprite : UIBasicSprite { }
 
 public class UILabel : UIWidget
 {
@@ -60,7 +57,6 @@ public class UIButton : MonoBehaviour
 	public Color defaultColor = Color.white;
 	public Color hover = Color.white;
 	public Color pressed = Color.white;
-	public Color disabledColor = Color.gray;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	bool buttonEnabled = true;

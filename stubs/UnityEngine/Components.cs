@@ -34,7 +34,6 @@ namespace UnityEngine
 	/// <summary>Orthographic, one world unit a screen pixel, centred on its transform.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = Screen.height / 2f;
 
 		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }

@@ -296,11 +296,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			coroutines.RemoveAll(r => r.owner == owner);
-		}
-
 		static void StepCoroutines()
 		{
 			foreach (Coroutine co in coroutines.ToArray())

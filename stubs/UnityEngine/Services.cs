@@ -13,12 +13,9 @@ namespace UnityEngine
 		public const float Step = 1f / 60f;
 		static int frames;
 
-		public static int frameCount { get { return frames; } }
 		public static float time { get { return frames * Step; } }
 		public static float deltaTime { get { return Step; } }
-		public static float unscaledDeltaTime { get { return Step; } }
 		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeScale = 1f;
 
 		internal static void Reset() { frames = 0; }
 		internal static void Advance() { frames++; }
@@ -66,7 +63,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return buttonDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return buttonUp[button]; }
 		public static bool GetMouseButton(int button) { return buttonHeld[button]; }
@@ -170,7 +166,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A web request whose GET runs when it is created, so it is done before it is yielded.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public string url;
 		public string text = "";
@@ -199,8 +195,6 @@ namespace UnityEngine
 			}
 			isDone = true;
 		}
-
-		public void Dispose() { }
 	}
 
 	public class AsyncOperation
