@@ -98,7 +98,7 @@ public class GameTests : GameTest
 		JsonData json = JsonMapper.ToObject(File.ReadAllText(LevelFile(1)));
 		int width = (int)json["width"] + 2, height = (int)json["height"] + 2;
 		ColorSet colours = ColorManager.instance.GetColorSet(1);
-		Assert.Equal(width * height, GameObject.Find("GridRoot").transform.childCount);
+		Assert.Equal(width * height, GameObject.Find("GridRoot").GetComponentsInChildren<TileSprite>().Length);
 		for (int x = 0; x < width; x++)
 			for (int y = 0; y < height; y++)
 			{
