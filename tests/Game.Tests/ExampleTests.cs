@@ -75,6 +75,8 @@ public class ExampleTests : GameTest
 			if (n.Length == 3)
 				Assert.Equal((360 - 120 * n[2]) % 360, cell.transform.localEulerAngles.z, 2);
 		}
+		if (count != 36)
+			NeighboursDiffer(cells);
 		for (int i = 0; i < cells.Length; i++)
 		{
 			yield return "tap " + cells[i].name;
@@ -183,20 +185,17 @@ public class ExampleTests : GameTest
 		yield return "wait 0.1";
 	}
 
-	[Fact]
-	public void ColouringsGiveNeighboursDifferentColours()
+	/// <summary>Hex and brick cells next to each other lie within 1.6 times the nearest spacing.</summary>
+	static void NeighboursDiffer(SpriteCell[] cells)
 	{
-		AllDiffer(FlatHexGrid<int>.Hexagon(5), p => p.GetColor3_7());
-		AllDiffer(PointyHexGrid<int>.Hexagon(5), p => p.GetColor2_4());
-		AllDiffer(FlatRhombGrid<int>.BeginShape().Rectangle(5, 5).EndShape(), p => p.GetColor12());
-	}
-
-	static void AllDiffer<TPoint>(IGrid<int, TPoint> grid, Func<TPoint, int> colour)
-	{
-		foreach (TPoint p in grid)
-		{
-			Assert.NotEmpty(grid.GetNeighbors(p));
-			Assert.All(grid.GetNeighbors(p), q => Assert.NotEqual(colour(p), colour(q)));
-		}
+		float nearest = float.MaxValue;
+		foreach (SpriteCell a in cells)
+			foreach (SpriteCell b in cells)
+				if (a != b)
+					nearest = Math.Min(nearest, Vector3.Distance(a.transform.position, b.transform.position));
+		foreach (SpriteCell a in cells)
+			foreach (SpriteCell b in cells)
+				if (a != b && Vector3.Distance(a.transform.position, b.transform.position) < 1.6f * nearest)
+					Assert.NotEqual(Shown(a), Shown(b));
 	}
 }
