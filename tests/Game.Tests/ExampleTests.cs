@@ -12,18 +12,7 @@ public class ExampleTests : GameTest
 	/// <summary>Plays a scene reading one command at a time, so the code between yields runs between commands.</summary>
 	static string Run(string scene, IEnumerable<string> commands)
 	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			Player.Play(scene, new Lines(commands));
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return output.ToString();
+		return Play(scene, new Lines(commands));
 	}
 
 	class Lines : TextReader

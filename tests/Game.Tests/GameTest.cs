@@ -21,12 +21,17 @@ public abstract class GameTest : IDisposable
 
 	protected static string Play(string scene, params string[] commands)
 	{
+		return Play(scene, new StringReader(string.Join("\n", commands)));
+	}
+
+	protected static string Play(string scene, TextReader input)
+	{
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
 		try
 		{
-			Player.Play(scene, string.Join("\n", commands));
+			Player.Play(scene, input);
 		}
 		finally
 		{
