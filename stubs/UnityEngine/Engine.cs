@@ -169,9 +169,6 @@ namespace UnityEngine
 			foreach (Component c in LiveComponents())
 				if (c.started && ((Behaviour)c).enabled && c.gameObject.live && !c.destroyed)
 					Call(c, "Update");
-			foreach (Component c in LiveComponents())
-				if (c.started && ((Behaviour)c).enabled && c.gameObject.live && !c.destroyed)
-					Call(c, "LateUpdate");
 			StepCoroutines();
 			EndOfFrame();
 		}

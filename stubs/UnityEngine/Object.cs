@@ -463,10 +463,7 @@ namespace UnityEngine
 	{
 		internal static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			bool building = Engine.building;
-			Engine.building = true;
 			GameObject copy = new GameObject(source.name);
-			Engine.building = building;
 			copy.activeSelf_ = source.activeSelf_;
 			map[source] = copy;
 			Transform st = source.transform, ct = copy.transform;

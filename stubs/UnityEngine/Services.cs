@@ -143,8 +143,6 @@ namespace UnityEngine
 				lines.Add(pair.Key + "=" + pair.Value);
 			File.WriteAllLines(FilePath, lines.ToArray());
 		}
-
-		public static bool HasKey(string key) { return Load().ContainsKey(key); }
 	}
 
 	public static class Debug
