@@ -84,6 +84,20 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
+
+	/// <summary>Changes the colour of the UIWidget on this object, or else of its SpriteRenderer.</summary>
+	protected void Tint(Func<Color, Color> change)
+	{
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null)
+			widget.color = change(widget.color);
+		else
+		{
+			SpriteRenderer sr = GetComponent<SpriteRenderer>();
+			if (sr != null)
+				sr.color = change(sr.color);
+		}
+	}
 }
 
 /// <summary>Fades a UIWidget, or else a SpriteRenderer, on its object.</summary>
@@ -95,19 +109,7 @@ public class TweenAlpha : UITweener
 	protected override void OnUpdate(float f, bool isFinished)
 	{
 		float value = from + (to - from) * f;
-		UIWidget widget = GetComponent<UIWidget>();
-		if (widget != null)
-			widget.alpha = value;
-		else
-		{
-			SpriteRenderer sr = GetComponent<SpriteRenderer>();
-			if (sr != null)
-			{
-				Color c = sr.color;
-				c.a = value;
-				sr.color = c;
-			}
-		}
+		Tint(c => new Color(c.r, c.g, c.b, value));
 	}
 }
 
@@ -120,15 +122,7 @@ public class TweenColor : UITweener
 	protected override void OnUpdate(float f, bool isFinished)
 	{
 		Color value = new Color(from.r + (to.r - from.r) * f, from.g + (to.g - from.g) * f, from.b + (to.b - from.b) * f, from.a + (to.a - from.a) * f);
-		UIWidget widget = GetComponent<UIWidget>();
-		if (widget != null)
-			widget.color = value;
-		else
-		{
-			SpriteRenderer sr = GetComponent<SpriteRenderer>();
-			if (sr != null)
-				sr.color = value;
-		}
+		Tint(c => value);
 	}
 }
 
