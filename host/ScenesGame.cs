@@ -200,11 +200,9 @@ public static partial class Scenes
 		GameGrid();
 
 		SceneStarManager stars = Make<SceneStarManager>("SceneStarManager", ui);
-		stars.bronzeAnimation = Make<UI2DSpriteAnimation>("StarBronze", stars.transform);
-		stars.silverAnimation = Make<UI2DSpriteAnimation>("StarSilver", stars.transform);
-		stars.goldAnimation = Make<UI2DSpriteAnimation>("StarGold", stars.transform);
-		foreach (Transform star in stars.transform)
-			star.GetComponent<UI2DSpriteAnimation>().enabled = false;
+		stars.bronzeAnimation = MenuStar("StarBronze", stars.transform).GetComponent<UI2DSpriteAnimation>();
+		stars.silverAnimation = MenuStar("StarSilver", stars.transform).GetComponent<UI2DSpriteAnimation>();
+		stars.goldAnimation = MenuStar("StarGold", stars.transform).GetComponent<UI2DSpriteAnimation>();
 
 		UILabel hint = Label("HintLabel", ui, "");
 		hint.color = new Color(1, 1, 1, 0);

@@ -11,13 +11,15 @@ public static partial class Scenes
 		return sprite;
 	}
 
-	/// <summary>A star in the menu's count, with its animation waiting to be enabled.</summary>
+	/// <summary>A star in the menu's count on its first frame, with its animation waiting to be enabled.</summary>
 	static UI2DSprite MenuStar(string name, Transform parent)
 	{
 		UI2DSprite star = TutorialSprite(name, parent, true);
 		UI2DSpriteAnimation animation = star.gameObject.AddComponent<UI2DSpriteAnimation>();
 		animation.frames = new[] { Blank(name + "_0"), Blank(name + "_1"), Blank(name + "_2") };
+		animation.loop = false;
 		animation.enabled = false;
+		star.sprite2D = animation.frames[0];
 		return star;
 	}
 

@@ -151,15 +151,61 @@ public class UICenterOnChild : MonoBehaviour
 	}
 }
 
+/// <summary>
+/// While it plays, steps the UI2DSprite or SpriteRenderer of its own object through frames at
+/// framerate a second, and stops on the last frame unless it loops. Enabling it starts it.
+/// </summary>
 public class UI2DSpriteAnimation : MonoBehaviour
 {
 	public Sprite[] frames = new Sprite[0];
-	public bool playing;
+	public bool loop = true;
+
+	int framerate = 20;
+	bool playing;
+	int index;
+	float elapsed;
+
+	void OnEnable()
+	{
+		Play();
+	}
 
 	public void Play()
 	{
 		enabled = true;
 		playing = true;
+		index = 0;
+		elapsed = 0;
+		ShowFrame();
+	}
+
+	void Update()
+	{
+		if (!playing)
+			return;
+		elapsed += Time.deltaTime;
+		while (playing && elapsed >= 1f / framerate)
+		{
+			elapsed -= 1f / framerate;
+			if (index + 1 < frames.Length)
+				index++;
+			else if (loop)
+				index = 0;
+			else
+				playing = false;
+			ShowFrame();
+		}
+	}
+
+	void ShowFrame()
+	{
+		if (frames.Length == 0)
+			return;
+		UI2DSprite sprite = GetComponent<UI2DSprite>();
+		if (sprite != null)
+			sprite.sprite2D = frames[index];
+		else if (GetComponent<SpriteRenderer>() != null)
+			GetComponent<SpriteRenderer>().sprite = frames[index];
 	}
 }
 

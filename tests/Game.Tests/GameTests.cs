@@ -162,6 +162,9 @@ public class GameTests : GameTest
 		int[] played = stars == 1 ? new[] { 3 } : stars == 2 ? new[] { 1, 2 } : new[] { 1, 2, 3 };
 		for (int i = 1; i <= 3; i++)
 			Assert.Equal(played.Contains(i) ? Vector3.one : Vector3.zero, GameObject.Find("Star" + i).transform.localScale);
+		SceneStarManager counted = SceneStarManager.GetInstance();
+		foreach (UI2DSpriteAnimation star in new[] { counted.bronzeAnimation, counted.silverAnimation, counted.goldAnimation }.Take(stars))
+			Assert.Same(star.frames.Last(), star.GetComponent<UI2DSprite>().sprite2D);
 	}
 
 	[Fact]

@@ -173,7 +173,9 @@ public class StartMenuTests : GameTest
 		Assert.False(step.imgStartPos.enabled);
 		Assert.True(step.imgLineOne.enabled);
 		Assert.True(step.imgMenuStarOne.GetComponent<UI2DSpriteAnimation>().enabled);
+		Assert.Equal("imgMenuStarOne_2", step.imgMenuStarOne.sprite2D.name);
 		Assert.False(step.imgMenuStarTwo.GetComponent<UI2DSpriteAnimation>().enabled);
+		Assert.Equal("imgMenuStarTwo_0", step.imgMenuStarTwo.sprite2D.name);
 		Assert.False(step.imgGameStarOne.enabled);
 		Assert.True(step.imgGameStarTwo.enabled);
 		Assert.True(step.goSwipeOne.activeSelf);
