@@ -249,12 +249,23 @@ namespace UnityEngine
 		}
 
 		/// <summary>The first active object in the scene with this name.</summary>
+		/// <summary>A name with '/' is a path of parents down to the object; a leading '/' starts at a root.</summary>
 		public static GameObject Find(string name)
 		{
+			string[] path = name.Split('/');
 			foreach (GameObject go in Engine.Objects())
-				if (go.live && go.name == name)
+				if (go.live && OnPath(go.transform, path, path.Length - 1))
 					return go;
 			return null;
+		}
+
+		static bool OnPath(Transform t, string[] path, int i)
+		{
+			if (i < 0)
+				return true;
+			if (i == 0 && path[0].Length == 0)
+				return t == null;
+			return t != null && t.name == path[i] && OnPath(t.parent, path, i - 1);
 		}
 
 		internal void SendMessage(string method)

@@ -292,6 +292,30 @@ public class GameTests : GameTest
 			Assert.True(Count(PlayLevel(level, solutions[level]), "sound: win") == 1, "level " + level + " is not won");
 	}
 
+	[Fact]
+	public void WorldTwoOpensAtFortyStarsAndItsFirstLevelPlaysToAWin()
+	{
+		Dataset saved = new Dataset();
+		for (int level = 1; level <= 13; level++)
+			saved.Set("sc_1_" + level, "3");
+		saved.Set("sc_1_14", "1");
+		string tile = "World 2/" + PointOf(Path.Combine(Resources, "Worlds", "world_2.json"), 1);
+		Play("Start", "tap ButtonPlay", "wait 3");
+
+		LevelSelectTile first = LevelSelectGridRenderer.GetInstance().GetWorldInstance(2).GetLevel(1);
+		Assert.Equal("1", first.GetComponentInChildren<UILabel>().text);
+		Assert.Null(first.LockSprite.sprite2D);
+		for (int world = 3; world <= 6; world++)
+		{
+			Assert.InRange(GameObject.Find("World " + world).transform.localScale.x, 1, 1000);
+			Assert.InRange(GameObject.Find("Lock " + world).transform.position.x, -10000, 10000);
+		}
+
+		string output = Play("Start", new[] { "tap ButtonPlay", "wait 3", "tap " + tile, "wait 1", "tap ButtonPlayLevel", "wait 1" }.Concat(Solutions()[1]).ToArray());
+		Assert.Equal(1, Count(output, "sound: win"));
+		Assert.Equal(SceneStarManager.GetInstance().GetStarCount(), GameStateManager.GetInstance().GetScore(2, 1));
+	}
+
 	/// <summary>
 	/// Gives the loaded scene's GameGridLogic a grid of its own (rows from the top, bordered as
 	/// the level files are) with the line started at a point; level 1's tiles stay drawn under it,
