@@ -248,8 +248,10 @@ namespace UnityEngine
 				Collect(child, includeInactive, list);
 		}
 
-		/// <summary>The first active object in the scene with this name.</summary>
-		/// <summary>A name with '/' is a path of parents down to the object; a leading '/' starts at a root.</summary>
+		/// <summary>
+		/// The first active object in the scene with this name; a name with '/' is a path of parents
+		/// down to the object, and a leading '/' starts at a root.
+		/// </summary>
 		public static GameObject Find(string name)
 		{
 			string[] path = name.Split('/');
