@@ -202,10 +202,11 @@ public class UI2DSpriteAnimation : MonoBehaviour
 		if (frames.Length == 0)
 			return;
 		UI2DSprite sprite = GetComponent<UI2DSprite>();
+		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
 		if (sprite != null)
 			sprite.sprite2D = frames[index];
-		else if (GetComponent<SpriteRenderer>() != null)
-			GetComponent<SpriteRenderer>().sprite = frames[index];
+		else if (spriteRenderer != null)
+			spriteRenderer.sprite = frames[index];
 	}
 }
 

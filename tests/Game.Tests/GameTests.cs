@@ -52,7 +52,12 @@ public class GameTests : GameTest
 	{
 		if (level > 1)
 			new Dataset().Set("sc_1_" + (level == 41 ? 3 : level == 42 ? 16 : level - 1), "1");
-		string tile = PointOf(Path.Combine(Resources, "Worlds", "world_1.json"), level);
+		return PlayFromTile(PointOf(Path.Combine(Resources, "Worlds", "world_1.json"), level), commands);
+	}
+
+	/// <summary>From the start menu through the level select's tile and its Play button, then the commands.</summary>
+	static string PlayFromTile(string tile, params string[] commands)
+	{
 		string[] path = { "tap ButtonPlay", "wait 3", "tap " + tile, "wait 1", "tap ButtonPlayLevel", "wait 1" };
 		return Play("Start", path.Concat(commands).ToArray());
 	}
@@ -311,7 +316,7 @@ public class GameTests : GameTest
 			Assert.InRange(GameObject.Find("Lock " + world).transform.position.x, -10000, 10000);
 		}
 
-		string output = Play("Start", new[] { "tap ButtonPlay", "wait 3", "tap " + tile, "wait 1", "tap ButtonPlayLevel", "wait 1" }.Concat(Solutions()[1]).ToArray());
+		string output = PlayFromTile(tile, Solutions()[1]);
 		Assert.Equal(1, Count(output, "sound: win"));
 		Assert.Equal(SceneStarManager.GetInstance().GetStarCount(), GameStateManager.GetInstance().GetScore(2, 1));
 	}
