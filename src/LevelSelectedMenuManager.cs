@@ -17,6 +17,7 @@ public class LevelSelectedMenuManager : MonoBehaviour {
     public BoxCollider ScrollbarBoxCollider;
     public static LevelSelectedMenuManager instance = null;
     public static bool isVisible = false;
+    private bool isLoading = false;
 
     //singleton
     public static LevelSelectedMenuManager GetInstance()
@@ -92,6 +93,7 @@ public class LevelSelectedMenuManager : MonoBehaviour {
         menuTween.PlayForward();
         flashTween.PlayForward();
 
+        isVisible = true;
         // Blocks the tiles and scrolling underneath while the pop-up is open. CloseMenu turns them
         // back on.
         DisableButtons();
@@ -195,7 +197,11 @@ public class LevelSelectedMenuManager : MonoBehaviour {
         if(AudioManager.GetInstance() != null)
             AudioManager.GetInstance().PlayClick();
 
-        // The callback is added on every Play press and never removed.
+        // A second press while the fade runs would swap the fade back and load the scene twice.
+        if(isLoading)
+            return;
+        isLoading = true;
+
         sceneTween.AddOnFinished(new EventDelegate.Callback(LoadScene));
 
         //swap from and to in order to reverse the tween

@@ -88,6 +88,12 @@ namespace Grid
 				{
 					background.localScale = backgroundsize;
 				}
+				
+				SpriteRenderer spriteBackground = background.GetComponent<SpriteRenderer>();
+				if(spriteBackground != null)
+				{
+					spriteBackground.color = color;
+				}
 			}
 		}
 		
@@ -95,19 +101,25 @@ namespace Grid
 		{
 			List<GameObject> children = new List<GameObject>();
 			
-			// Clear any current children.
+			// Clear the current tiles; the Background child stays for SetGridBackground.
 			foreach(GameObject root in roots)
 			{
 				foreach (Transform child in root.transform)
 				{
-					children.Add(child.gameObject);
+					Gamelogic.Grids.LevelSelectTile tile = child.GetComponent<Gamelogic.Grids.LevelSelectTile>();
+					if(tile != null)
+					{
+						children.Add(child.gameObject);
+						LevelSelectColorManager.instance.backgroundRenderers.Remove(tile.TileRenderer);
+					}
 				}
+				root.GetComponent<WorldInstance>().tiles.Clear();
 			}
 			// Destroy is deferred to end of frame, so Initialize runs while old children still
 			// exist.
 			children.ForEach(child => Destroy(child));
-			// Initialize adds to worldInstances again, so each Clear appends duplicates of every
-			// world.
+			// Initialize adds every world again.
+			worldInstances.Clear();
 			Initialize();
 		}
 		

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,27 @@ public abstract class GameTest : IDisposable
 	protected static string Play(string scene, params string[] commands)
 	{
 		return Play(scene, new StringReader(string.Join("\n", commands)));
+	}
+
+	/// <summary>Plays commands as they are read, so code between them runs at that point of the play.</summary>
+	protected static string Play(string scene, IEnumerable<string> commands)
+	{
+		return Play(scene, new Reader(commands.GetEnumerator()));
+	}
+
+	sealed class Reader : TextReader
+	{
+		readonly IEnumerator<string> commands;
+
+		public Reader(IEnumerator<string> commands)
+		{
+			this.commands = commands;
+		}
+
+		public override string ReadLine()
+		{
+			return commands.MoveNext() ? commands.Current : null;
+		}
 	}
 
 	protected static string Play(string scene, TextReader input)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Gamelogic.Grids;
 using UnityEngine;
@@ -70,6 +71,23 @@ public class LevelSelectTests : GameTest
 		Assert.Equal("?*0", Look(41));
 		Assert.Equal("dim", Look(42));
 		Assert.Equal("5", Text("StarLabel"));
+
+		Play("Start", Cleared());
+		WorldInstance world = Grid.LevelSelectGridRenderer.GetInstance().GetWorldInstance(1);
+		Assert.Equal(ids, world.tiles.Select(t => t.LevelID()));
+		Assert.DoesNotContain(world.tiles, t => t == null);
+		Assert.DoesNotContain(LevelSelectColorManager.instance.backgroundRenderers, r => r == null);
+		Assert.NotNull(world.transform.Find("Background"));
+		Assert.Equal("1*3", Look(1));
+	}
+
+	/// <summary>The level select, its grid cleared and rebuilt, then a frame.</summary>
+	static IEnumerable<string> Cleared()
+	{
+		yield return "tap ButtonPlay";
+		yield return "wait 3";
+		Grid.LevelSelectGridRenderer.GetInstance().Clear();
+		yield return "wait 0.1";
 	}
 
 	[Fact]
@@ -85,6 +103,10 @@ public class LevelSelectTests : GameTest
 		GameStateManager state = GameStateManager.GetInstance();
 		Assert.Equal(new[] { 1, 0, -1, 1, 1, 0, -1, 1 },
 			new[] { 1, 2, 3, 10, 11, 12, 13, 42 }.Select(level => state.GetlevelState(1, level)));
+
+		state.SetScore(1, 1, 3);
+		Tile(1).UpdateNextTile();
+		Assert.Equal("2*0", Look(2));
 	}
 
 	[Fact]

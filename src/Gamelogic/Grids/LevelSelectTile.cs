@@ -89,9 +89,12 @@ namespace Gamelogic.Grids
                     { 
                         nextTile.SetTileState();
                         // ResetButton restores the full-opacity hover and press colours that the
-                        // locked state dimmed to a third.
-                        nextTile.ResetButton();
-                        nextTile.SetAlpha(1);
+                        // locked state dimmed to a third. A tile that stays locked keeps them.
+                        if((State)GameStateManager.GetInstance().GetlevelState(worldId, levelId+1) != State.locked)
+                        {
+                            nextTile.ResetButton();
+                            nextTile.SetAlpha(1);
+                        }
                     }
                 }
             }
@@ -276,8 +279,9 @@ namespace Gamelogic.Grids
             else
             {
                 levelState = State.unlocked;
-                // An unlocked tile shows its score as stars. SetStarsState is not called here, so
-                // the stars only show if the star object is already active.
+                // An unlocked tile drops the lock and shows its label and its score as stars,
+                // whatever it was drawn as before.
+                UnlockTile();
                 SetStarSpritesBasedOnScore(score);
             }
         }
