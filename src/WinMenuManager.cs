@@ -146,7 +146,7 @@ public class WinMenuManager : MonoBehaviour {
             } else {
                 positionTween.SetOnFinished(new EventDelegate(gc.ReloadGameScene));
             }
-            positionTween.from = this.transform.position;
+            positionTween.from = this.transform.localPosition;
             var root = UIRoot.list[0];
             if (root != null)
             {

@@ -237,7 +237,7 @@ namespace Grid
 
 						if (bridgeTile.traveledHorizontal && bridgeTile.traveledVertical)
 						{
-							mGridData.KillTile(cachedpos);							
+							mGridData.KillTile(vec);							
 						}
 					}
 					else 
@@ -449,7 +449,7 @@ namespace Grid
 								mGridlines[i].x			== mGridlines[j].x	    &&
 								mGridlines[i].y			== mGridlines[j].y)
 							{
-								mGridlines.RemoveAt(j);
+								mGridlines.RemoveAt(j--);
 							}
 						}
 					}
@@ -596,7 +596,8 @@ namespace Grid
 						if (newTile != null)
 						{
 							lineState = newTile.Enterable(lineState);
-							if (lineState != null)
+							// A refused entry clears the direction; leaving is then not checked.
+							if (lineState != null && lineState.dir != null)
 							{
 								GridTile oldTile = mGridData.mTileData.GetTile(currPos);
 								if (oldTile != null)

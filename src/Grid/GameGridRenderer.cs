@@ -324,7 +324,8 @@ namespace Grid
 				TweenColor tweenColor = HintTileSprite.TileBackgroundRenderer.GetComponent<TweenColor>();
 				if (tweenColor != null)
 				{			
-					tweenColor = this.prevTweenState;
+					// The pulse ends on the colour the tile had before it.
+					HintTileSprite.TileBackgroundRenderer.color = tweenColor.from;
 				}
 			}
 		}

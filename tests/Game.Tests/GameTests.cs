@@ -58,8 +58,12 @@ public class GameTests : GameTest
 	/// <summary>From the start menu through the level select's tile and its Play button, then the commands.</summary>
 	static string PlayFromTile(string tile, params string[] commands)
 	{
-		string[] path = { "tap ButtonPlay", "wait 3", "tap " + tile, "wait 1", "tap ButtonPlayLevel", "wait 1" };
-		return Play("Start", path.Concat(commands).ToArray());
+		return Play("Start", ToTile(tile).Concat(commands).ToArray());
+	}
+
+	static string[] ToTile(string tile)
+	{
+		return new[] { "tap ButtonPlay", "wait 3", "tap " + tile, "wait 1", "tap ButtonPlayLevel", "wait 1" };
 	}
 
 	/// <summary>Stored solutions: level, start tile, then the swipes as arrow keys.</summary>
@@ -384,6 +388,18 @@ public class GameTests : GameTest
 		Assert.Equal(new GridVector(2, 1), Move(Flags.South));
 		Grid(2, 3, "0 1 0", "1 23 1", "0 1 0");
 		Assert.Equal(new GridVector(2, 3), Move(Flags.South));
+
+		// Resting on a wall whose one neighbour is a locked lock, no move is left: the level is lost.
+		string output = Play("Start", ToTile("(1, 5)").Concat(RestOnAWallBesideALock()));
+		Assert.DoesNotContain("Exception", output);
+		Assert.True(GameController.GetInstance().playReloadButton);
+	}
+
+	static IEnumerable<string> RestOnAWallBesideALock()
+	{
+		Grid(2, 3, "0 1 0", "25 24 0", "0 0 0");
+		Logic.SetDirection(Flags.South);
+		yield return "wait 1";
 	}
 
 	[Fact]
