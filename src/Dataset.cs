@@ -21,15 +21,15 @@ public class Dataset
         {
             FileStream file = File.Open(Application.persistentDataPath + "/playerinfo.dat", FileMode.Open);
             
-            // A corrupt or truncated file leaves Records empty, so the next Set overwrites the old
-            // file with only the new key.
+            // A corrupt or truncated file keeps the records read before the damage, so the next
+            // Set writes them back with the new key.
             try
             {
-                Records = ReadRecords(new BinaryReader(file, Encoding.UTF8));
+                ReadRecords(new BinaryReader(file, Encoding.UTF8), Records);
             }
             catch(Exception)
             {
-                // Unreadable save data; keep the empty records.
+                // Unreadable save data; keep the records read so far.
             }
             
             file.Close();
@@ -79,16 +79,14 @@ public class Dataset
     /// Format: an Int32 count, then for each record a key, a has-value flag and the value only when
     /// the flag is true, so null values round-trip.
     /// </summary>
-    private static Dictionary<string, string> ReadRecords(BinaryReader reader)
+    private static void ReadRecords(BinaryReader reader, Dictionary<string, string> records)
     {
-        Dictionary<string, string> records = new Dictionary<string, string>();
         int count = reader.ReadInt32();
         for(int i = 0; i < count; i++)
         {
             string key = reader.ReadString();
             records[key] = reader.ReadBoolean() ? reader.ReadString() : null;
         }
-        return records;
     }
 
     private static void WriteRecords(BinaryWriter writer, Dictionary<string, string> records)
