@@ -13,28 +13,28 @@ public class GameStateManager :  MonoBehaviour
 	public static string prefixKeyString = "ky";
 	public static string prefixWorldKeyString = "unlock_world_";
 	
-	private int slid = 0;
+	private int _selectedLevelId = 0;
 	public int selectedLevelId { 
 		get
 		{
-			return slid;
+			return _selectedLevelId;
 		}
 		set
 		{
-			slid = value;
+			_selectedLevelId = value;
 			isDirty = true;
 		}
 	}
 
-	private int swid = 0;
+	private int _selectedWorldId = 0;
 	public int selectedWorldId {
 		get
 		{
-			return swid;
+			return _selectedWorldId;
 		}
 		set
 		{
-			swid = value;
+			_selectedWorldId = value;
 			isDirty = true;
 		}
 	}
@@ -283,12 +283,12 @@ public class GameStateManager :  MonoBehaviour
 	
 		if(dataset != null)
 		{
-			foreach(KeyValuePair<string,string> pairs in dataset.Records)
+			foreach(KeyValuePair<string,string> pair in dataset.Records)
 			{
-				if(pairs.Key.StartsWith("sc_") == true)
+				if(pair.Key.StartsWith("sc_") == true)
 				{
 					int amount = 0;
-					if(int.TryParse(pairs.Value, out amount))
+					if(int.TryParse(pair.Value, out amount))
 					{
 						total += amount;
 					}

@@ -94,7 +94,7 @@ public class HintLabelManager : MonoBehaviour
 	
 	public void SetRandomText()
 	{
-		string[] choises = {
+		string[] choices = {
 			"You can disable in game hints in the start menu.",
 			"You can disable ads through the start menu.",
 			"You can start on any tile which doesn't hold any special functionality.",
@@ -104,8 +104,8 @@ public class HintLabelManager : MonoBehaviour
 		};
 		// The int overload of Random.Range excludes the maximum, so the index always stays within
 		// the array.
-		int idx = Random.Range (0, choises.Length);
-		string text = "Did you know?\n"+choises[idx];
+		int idx = Random.Range (0, choices.Length);
+		string text = "Did you know?\n"+choices[idx];
 		SetText (text);
 	}
 	

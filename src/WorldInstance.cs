@@ -58,10 +58,10 @@ public class WorldInstance : MonoBehaviour {
 		{
             // worldId starts at 1 and the star table starts at 0. For example, world 3 shows 85.
             // Ids outside the table leave the label as it is.
-            int startCountIndex = worldId - 1;
-            if(startCountIndex >= 0 && startCountIndex < WorldManager.UnlockWorldStarCount.Length)
+            int starCountIndex = worldId - 1;
+            if(starCountIndex >= 0 && starCountIndex < WorldManager.UnlockWorldStarCount.Length)
             {
-                var starCount = WorldManager.UnlockWorldStarCount[startCountIndex];
+                var starCount = WorldManager.UnlockWorldStarCount[starCountIndex];
                 labelLock.text = starCount.ToString();
             }
 		}

@@ -583,11 +583,11 @@ namespace Grid
 				LineState lineState = mCurrState;
 				lineState.pos = currPos;
 
-				foreach (var dirsIndex in GridVector.MainDirections)
+				foreach (var dir in GridVector.MainDirections)
 				{
-					lineState.dir = dirsIndex;
+					lineState.dir = dir;
 
-					GridVector newPos = currPos + dirsIndex;
+					GridVector newPos = currPos + dir;
 
 					if (mGridData.IsTileAlive(newPos))
 					{

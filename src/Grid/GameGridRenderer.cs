@@ -186,11 +186,11 @@ namespace Grid
 				spriteBackground.color = colorSet.mainBackgroundColor;
 			}
 
-			Color ColorTmpRef;
+			Color alternatingColor;
 			Color defaultColor1 = colorSet.gridColors[0];
 			Color defaultColor2 = colorSet.gridColors[1];
 
-			ColorTmpRef			= defaultColor1;
+			alternatingColor	= defaultColor1;
 
 			// Create map and turn 2D grid into 3d
 			map = new RectMap(cellPrefab.Dimensions)
@@ -273,14 +273,14 @@ namespace Grid
 
 					// The background color alternates between the two grid colors for each live
 					// tile, in grid iteration order. Dead tiles do not advance the alternation.
-					if (ColorTmpRef.Equals(defaultColor1))
+					if (alternatingColor.Equals(defaultColor1))
 					{
-						ColorTmpRef = defaultColor2;
+						alternatingColor = defaultColor2;
 					} else  {
-						ColorTmpRef = defaultColor1;
+						alternatingColor = defaultColor1;
 					}
 
-					tileSprite.BackgroundColor = ColorTmpRef;
+					tileSprite.BackgroundColor = alternatingColor;
 				}
 				
 

@@ -24,7 +24,7 @@ namespace Grid
 		
 		void Update()
 		{
-			UpdeteDirection ();
+			UpdateDirection ();
 		}
 
 		public bool IsMouseDown()
@@ -46,7 +46,7 @@ namespace Grid
 		/// Keys are checked in a fixed order, so if two arrows go down in the same frame, the later
 		/// check wins.
 		/// </summary>
-		public void UpdeteDirection()
+		public void UpdateDirection()
 		{
 			if (Input.GetKeyDown (KeyCode.LeftArrow)) 
 			{

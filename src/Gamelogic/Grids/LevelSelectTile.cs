@@ -56,10 +56,10 @@ namespace Gamelogic.Grids
             if (AudioManager.GetInstance() != null)
                 AudioManager.GetInstance().PlayClick();
                 
-            var gombaStateManager = GameStateManager.GetInstance();
-            if (gombaStateManager != null)
+            var gameStateManager = GameStateManager.GetInstance();
+            if (gameStateManager != null)
             {
-                var levelState = (State)gombaStateManager.GetlevelState(worldId, levelId);     
+                var levelState = (State)gameStateManager.GetlevelState(worldId, levelId);     
                 // Only unlocked levels open the menu. A click on a locked or unlockable tile plays
                 // the click sound and nothing else.
                 if(levelState == State.unlocked)

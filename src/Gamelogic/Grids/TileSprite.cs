@@ -191,13 +191,13 @@ namespace Gamelogic.Grids
 					mSprite.fillAmount 	= mFillAmount;
 					if(mGridLineAnimation.ScaleAnimation != null)
 					{
-						float at = mGridLineAnimation.ScaleAnimation.Evaluate(mAnimationTimer);
-						mSprite.transform.localScale = Vector3.one * at;
+						float scale = mGridLineAnimation.ScaleAnimation.Evaluate(mAnimationTimer);
+						mSprite.transform.localScale = Vector3.one * scale;
 					}
 					if(mGridLineAnimation.ScaleAlpha != null)
 					{					
-						float aa= mGridLineAnimation.ScaleAlpha.Evaluate(mAnimationTimer);
-						mSprite.alpha = 1.0f*aa;
+						float alpha = mGridLineAnimation.ScaleAlpha.Evaluate(mAnimationTimer);
+						mSprite.alpha = alpha;
 					}
 					Grid.GameGridLogic gl = Grid.GameGridLogic.GetInstance();
 					// The speed depends on progress, so the easing comes from GameGridLogic.
