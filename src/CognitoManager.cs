@@ -16,6 +16,6 @@ public class CognitoManager : MonoBehaviour
 
     private void Start()
     {
-        GameStateManager manager = GameStateManager.GetInstance();
+        GameStateManager.GetInstance();
     }
 }

@@ -171,7 +171,7 @@ public class LevelSelectColorManager : MonoBehaviour
 			Poscol left = FindLeft(currentX);
 			Poscol right = FindRight(currentX);
 	
-			float calc = (float)1 / 1500;
+			float calc = 1f / 1500;
 			// Progress within a 1500-wide segment. For example, x = -2250 gives -750 % -1500 =
 			// -750, abs 750, times 1/1500 = 0.5, which is then shaped by the curve.
 			float factor = animationCurve.Evaluate(calc * Mathf.Abs((currentX % -1500)));

@@ -392,7 +392,7 @@ namespace Grid
 		public float GetAnimationSpeed(float tilePercentage) {
 
 			// Evaluate animation curve
-			float tileIndexPercentage = (float)mAnimationTileIndex / (float)GameGridLogic.mGridLinesLength;
+			float tileIndexPercentage = (float)mAnimationTileIndex / GameGridLogic.mGridLinesLength;
 
 			tilePercentage = tilePercentage * (1.0f / GameGridLogic.mGridLinesLength);
 

@@ -106,8 +106,6 @@ namespace Grid
 		{
 			float gridActualWidth = spriteDimensions.x * width;
 
-			float screenWidth = Camera.main.orthographicSize * 2.0f / Screen.height * Screen.width;
-
 			UIWidget uiWidget = root.GetComponent<UIWidget>();
 			float screenSize = uiWidget.localSize.x;
 

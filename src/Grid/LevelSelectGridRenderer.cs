@@ -60,8 +60,6 @@ namespace Grid
 			// We know how wide the sprite is.
 			// Calculate how wide the sprite should be to fit the grid within the specified.
 			float widgetwidth = spriteDimensions.x * width;
-			// This screen width in world units is computed but not used in the scale.
-			float width2 = ((Camera.main.orthographicSize * 2.0f) / Screen.height) * Screen.width;
 			
 			UIWidget widget = root.GetComponent<UIWidget>();
 			// Scales the root so width cells of the sprite width fill the widget; the 1.1 factor
@@ -186,7 +184,7 @@ namespace Grid
 							RectPoint P = point.BasePoint;
 							
 							// Create a tile/cell from a prefab.
-							var cell = (Gamelogic.Grids.LevelSelectTile)Instantiate(cellPrefab);
+							var cell = Instantiate(cellPrefab);
 							
 							SpriteResourceInstance sri = null;
 							// Dead cells become background sprites picked by neighbour flags; live

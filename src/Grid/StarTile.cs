@@ -21,7 +21,7 @@ namespace Grid
 			this.startable = false;
 			this.cantStartText = "Can't start on a star tile";
 			this.value = val;
-			starType = (SceneStarManager.StarType)(this.value);
+			starType = (SceneStarManager.StarType)this.value;
 		}
 
 		public override LineState Enterable(LineState currState)
@@ -96,7 +96,6 @@ namespace Grid
 				GameGridSpriteManager spriteManager = GameGridSpriteManager.GetInstance();
 				if(spriteManager != null)
 				{
-					GameGridSprite sprite = spriteManager.GetSpritebyid(99);
 					return renderer.GetTileSprite(Position.x, Position.y);
 				}
 			}

@@ -52,7 +52,7 @@ namespace Gamelogic.Grids.Examples
 			
 			foreach (FlatHexPoint point in grid)
 			{
-				SpriteCell cell = (SpriteCell) Instantiate(cellPrefab);
+				SpriteCell cell = Instantiate(cellPrefab);
 				
 				Vector2 pos = (Vector2) map[point];
 				

@@ -60,7 +60,7 @@ namespace Gamelogic.Grids.Examples
 			
 			foreach (FlatHexPoint point in grid)
 			{
-				SpriteCell cell = (SpriteCell) Instantiate(cellPrefab);
+				SpriteCell cell = Instantiate(cellPrefab);
 				
 				Vector3 pos = map[point];
 				

@@ -54,7 +54,7 @@ namespace Gamelogic.Grids.Examples
 			
 			foreach (FlatRhombPoint point in grid)
 			{
-				SpriteCell cell = (SpriteCell) Instantiate(cellPrefab);
+				SpriteCell cell = Instantiate(cellPrefab);
 				
 				Vector3 pos = map[point];
 				
