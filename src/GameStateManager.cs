@@ -285,7 +285,7 @@ public class GameStateManager :  MonoBehaviour
 		{
 			foreach(KeyValuePair<string,string> pair in dataset.Records)
 			{
-				if(pair.Key.StartsWith("sc_") == true)
+				if(pair.Key.StartsWith(prefixScoreString) == true)
 				{
 					int amount = 0;
 					if(int.TryParse(pair.Value, out amount))

@@ -53,7 +53,7 @@ public class WorldManager : MonoBehaviour {
         {
             return true;
         }
-        else if(world > 1 && world < 7 && current >= UnlockWorldStarCount[world-1]) 
+        else if(world > 1 && world <= WorldAmount && current >= UnlockWorldStarCount[world-1]) 
         {
             return true;
         }

@@ -502,7 +502,7 @@ namespace Grid
 
 				// A swipe direction takes priority, and a click is read only when no swipe is
 				// pending.
-				if (direction != 0)
+				if (direction != Flags.None)
 				{
 					mGameGridLogic.SetDirection(direction);
 

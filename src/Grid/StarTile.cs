@@ -63,7 +63,7 @@ namespace Grid
                             {
                                 // Values 26 to 28 mark star tiles; every star whose value is not
                                 // above this one is voided, this one included.
-                                if(tile.value >= 26 && tile.value <= 28 && tile.value <= this.value)
+                                if(tile.value >= (int)SceneStarManager.StarType.Bronze && tile.value <= (int)SceneStarManager.StarType.Gold && tile.value <= this.value)
                                 {
                                     // The cast holds only while values 26 to 28 are always built
                                     // as StarTile.

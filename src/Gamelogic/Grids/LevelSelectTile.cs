@@ -113,15 +113,14 @@ namespace Gamelogic.Grids
                 //unlock bonus 1
                 if(levelId == 41 )
                 {
-                    // The value 1 is State.unlocked.
-                    if(gameStateManager.GetlevelState(1,3) ==1)
+                    if(gameStateManager.GetlevelState(1,3) == (int)State.unlocked)
                         return State.unlocked;
                 } 
 
                 //unlock surprise 1    
                 if(levelId == 42 )
                 {
-                    if(gameStateManager.GetlevelState(1,16) ==1)
+                    if(gameStateManager.GetlevelState(1,16) == (int)State.unlocked)
                         return State.unlocked;
                 } 
             }
@@ -130,7 +129,7 @@ namespace Gamelogic.Grids
                 //unlock bonus 1
                 if(levelId == 41 )
                 {
-                    if(gameStateManager.GetlevelState(2,6) ==1){
+                    if(gameStateManager.GetlevelState(2,6) == (int)State.unlocked){
                         return State.unlocked;
                     } 
                 }
@@ -138,7 +137,7 @@ namespace Gamelogic.Grids
                 //unlock surprise 1    
                 if(levelId == 42 )
                 {
-                    if(gameStateManager.GetlevelState(2,11) ==1) 
+                    if(gameStateManager.GetlevelState(2,11) == (int)State.unlocked) 
                         return State.unlocked;
                 } 
             }
@@ -147,7 +146,7 @@ namespace Gamelogic.Grids
                 //unlock bonus 1
                 if(levelId == 41 )
                 {
-                    if(gameStateManager.GetlevelState(3,6) ==1){
+                    if(gameStateManager.GetlevelState(3,6) == (int)State.unlocked){
                         return State.unlocked;
                     } 
                 }
@@ -155,7 +154,7 @@ namespace Gamelogic.Grids
                 //unlock surprise 1    
                 if(levelId == 42 )
                 {
-                    if(gameStateManager.GetlevelState(3,16) ==1) 
+                    if(gameStateManager.GetlevelState(3,16) == (int)State.unlocked) 
                         return State.unlocked;
                 } 
             }
@@ -163,14 +162,14 @@ namespace Gamelogic.Grids
             {
                 if(levelId == 41 )
                 {
-                    if(gameStateManager.GetlevelState(4,7) ==1){
+                    if(gameStateManager.GetlevelState(4,7) == (int)State.unlocked){
                         return State.unlocked;
                     }
                 }
 
                 if(levelId == 42 )
                 {
-                    if(gameStateManager.GetlevelState(4,15) ==1) 
+                    if(gameStateManager.GetlevelState(4,15) == (int)State.unlocked) 
                         return State.unlocked;
                 } 
             }
@@ -178,14 +177,14 @@ namespace Gamelogic.Grids
             {
                 if(levelId == 41 )
                 {
-                    if(gameStateManager.GetlevelState(5,9) ==1){
+                    if(gameStateManager.GetlevelState(5,9) == (int)State.unlocked){
                         return State.unlocked;
                     }
                 }
 
                 if(levelId == 42 )
                 {
-                    if(gameStateManager.GetlevelState(5,14) ==1) 
+                    if(gameStateManager.GetlevelState(5,14) == (int)State.unlocked) 
                         return State.unlocked;
                 } 
             }
@@ -193,14 +192,14 @@ namespace Gamelogic.Grids
             {
                 if(levelId == 41 )
                 {
-                    if(gameStateManager.GetlevelState(6,4) ==1){
+                    if(gameStateManager.GetlevelState(6,4) == (int)State.unlocked){
                         return State.unlocked;
                     }
                 }
 
                 if(levelId == 42 )
                 {
-                    if(gameStateManager.GetlevelState(6,19) ==1) 
+                    if(gameStateManager.GetlevelState(6,19) == (int)State.unlocked) 
                     { 
                         return State.unlocked;
                     }
